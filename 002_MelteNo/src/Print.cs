@@ -19,7 +19,7 @@ namespace MelteNo
         // 定数
         const int MAX_CASE = 10;  // 設計書 - 最大10列
         /// <summary>
-        /// Rows 8 onward on a case sheet; at most 11 items are scanned, counted before the
+        /// Rows 8 onward on a case sheet; at most 11 rows are written, counted after the
         /// 基準/環境/zero filters are applied.
         /// </summary>
         const int MAX_COST_ROW = 11;    // LCC比較表1 1年当りの単価 - 最大行数
@@ -325,7 +325,7 @@ namespace MelteNo
             //LCC比較表１の転記  
             //------------------------------------
             int j = 0;
-            for (int i = 0; i < plan.検討項目.Count && i < MAX_COST_ROW; i++)
+            for (int i = 0; i < plan.検討項目.Count && j < MAX_COST_ROW; i++)
             {
                 if (plan.検討項目[i].基準 != ((int)lcc.基準).ToString()) continue;
                 if (plan.検討項目[i].環境 != ((int)lcc.環境条件).ToString()) continue;

@@ -128,13 +128,13 @@ namespace MelteNo.Data
                     {
                         // Overlap entries carry empty 基準 and 環境, so only 分類 and 系統 are matched
                         // here.
-                        Examination ComparisonPointer = OverlapList.Find("", 分類, "", this[i].系統);
+                        Examination ComparisonPointer = OverlapList.Find("", this[i].分類, "", this[i].系統);
                         if (ComparisonPointer != null)
                         {
                             // The non-overlapping partner must exist in this list under the same
                             // 基準, 分類 and 環境. If it is missing, nothing is subtracted for this
                             // item.
-                            Examination ComparisonExamination = this.Find(基準, 分類, 環境, ComparisonPointer.非重複系統);
+                            Examination ComparisonExamination = this.Find(基準, this[i].分類, 環境, ComparisonPointer.非重複系統);
                             if (ComparisonExamination != null)
                             {
                                 double LC = ComparisonExamination.LC;
