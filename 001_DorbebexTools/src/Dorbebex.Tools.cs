@@ -66,9 +66,7 @@ namespace Dorbebex.Tools
 
         public static void Enabled(bool enabled, params ButtonBase[] param)
         {
-            // Each element is cast to RadioButton; any other ButtonBase passed in throws
-            // InvalidCastException.
-            foreach(RadioButton rButton in param)
+            foreach(ButtonBase rButton in param)
             {
                 rButton.Enabled = enabled;
             }
@@ -622,12 +620,12 @@ namespace Dorbebex.Tools
         /// <returns></returns>
         public static double RoundsMargin(double value, int RoundType, int digits)
         {
-            // Signs differ by branch: type 1 is original minus rounded, types 2 and 3 are rounded
-            // minus original. Type 4 returns the rounded value itself, not a difference.
+            // Signs differ by branch: type 1 is original minus rounded, types 2 to 4 are rounded
+            // minus original.
             if(RoundType == 1) { return (value - ToHalfAdjust(value, digits)); }     // 四捨五入
             if(RoundType == 2) { return (ToRoundUp(value, digits) - value); }        // 繰り上げ
             if(RoundType == 3) { return -(value - ToRoundDown(value, digits)); }      // 繰り下げ
-            if(RoundType == 4) { return ToValidDown(value, digits); }       // 有効桁数によって繰り下げ
+            if(RoundType == 4) { return ToValidDown(value, digits) - value; }       // 有効桁数によって繰り下げ
             return 0;
         }
 
@@ -727,13 +725,15 @@ namespace Dorbebex.Tools
         /// <returns></returns>
         public static double ToValidDown(double value, int digits)
         {
-            // Works on the text form, so the minus sign and the decimal point count as digit
-            // positions. Example: 12345 with 2 digits gives 12000; -12345 with 2 digits gives
-            // -2000.
+            // Works on the text form; digits count from the first non-zero one. Example: 12345
+            // with 2 digits gives 12000; -12345 gives -12000; 0.012345 gives 0.012.
             char[] str  = value.ToString().ToCharArray();
+            int count   = 0;
             for(int i=0; i<str.Length; i++)
             {
-                if(i >= digits && str[i] != '.')
+                if(!char.IsDigit(str[i])) continue;
+                if(count > 0 || str[i] != '0') count++;
+                if(count > digits)
                     str[i] = '0';
             }
             return Convert.ToDouble(new string(str));
