@@ -114,7 +114,11 @@ namespace MelteNo.Tests
             tab.Lcc.比較表名称 = "変更";
             Assert.True(tab.IsModified());
             // 尋ねられたら「はい」（Enter）で保存して閉じる
-            new Thread(() => { Thread.Sleep(2000); Xdotool("key Return"); }).Start();
+            new Thread(() =>
+            {
+                for (int i = 0; i < 60 && !Xdotool("search --onlyvisible --name ^Yes$"); i++) Thread.Sleep(500);
+                Xdotool("key Return");
+            }).Start();
             form.Close();
             Assert.True(form.IsDisposed);
             tab.Open(fileName);
