@@ -183,9 +183,9 @@ namespace MelteNo
                     xlsCreator.Cell(sイキシャ + Str(18)).Value = plan.初期費用;
                     //ケース書き込み数を増やす
                     i++;
-                    // i is reset to 0 at page two, so this check never fires for cases after the
-                    // fifth. Cases past ten are still written on sheet 1.
-                    if (i == MAX_CASE + (blCreateHyoushi ? 1 : 0))
+                    // i is reset to 0 at page two, so the loop stops once that page holds its
+                    // fifth case (the tenth printed case).
+                    if (xlsCreator.SheetNo == 1 && i == MAX_CASE - 5)
                     {
                         break;
                     }
