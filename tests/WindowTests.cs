@@ -73,6 +73,7 @@ namespace MelteNo.Tests
                 UserTab tab = Show(form);
                 tab.New();
                 Assert.Equal(UserTab.TemplateFileName, tab.Lcc.FileName);
+                Assert.False(tab.IsModified());
                 tab.Lcc.比較表名称 = "新規";
                 tab.Lcc.Items.Add(new Plan(tab.OverlapList));
 
@@ -170,6 +171,22 @@ namespace MelteNo.Tests
                     Assert.Equal("形式 鋼橋6 6000 27", string.Join(" ", new[] { "A5", "C5", "C18", "C19" }.Select(c => book.Worksheet(2).Cell(c).GetString())));
                     Assert.Equal(6033, book.Worksheet(3).Cell("U57").GetDouble());
                     Assert.Equal("内訳ケース(1) 内訳ケース(6)", book.Worksheet(4).Name + " " + book.Worksheet(9).Name);
+                }
+            }
+        }
+
+        [Fact]
+        public void Excel出力_11ケースは図書表の2ページ目に6から10ケース目を書く()
+        {
+            using (MainForm form = new MainForm(TestData.SaveComparison(11)))
+            {
+                UserTab tab = Show(form);
+                string fileName = Path.GetTempFileName() + ".xlsx";
+                tab.OutputExcel(fileName);
+
+                using (XLWorkbook book = new XLWorkbook(fileName))
+                {
+                    Assert.Equal("鋼橋6 6000 鋼橋10 10000", string.Join(" ", new[] { "C5", "C18", "K5", "K18" }.Select(c => book.Worksheet(2).Cell(c).GetString())));
                 }
             }
         }
