@@ -98,6 +98,7 @@ namespace MelteNo.Tests
             Assert.Equal(1.2, SMath.ToValidDown(1.2345, 2));
             Assert.Equal(-12000, SMath.ToValidDown(-12345, 2));
             Assert.Equal(0.012, SMath.ToValidDown(0.012345, 2));
+            Assert.Equal(0.000012, SMath.ToValidDown(0.000012345, 2));
             Assert.Equal(123.4, SMath.ToRoundSupplies(123.456));
             Assert.Equal(1234, SMath.ToRoundSupplies(1234.56));
 

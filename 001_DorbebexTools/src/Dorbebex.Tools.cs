@@ -368,9 +368,8 @@ namespace Dorbebex.Tools
             // missing or non-numeric page data count reads as 0 and this division throws.
             DataDest    = (Row - HeadRow) / PageDataMax;
 
-            // A missing or non-numeric break attribute reads as 0, which makes the modulo in
-            // SetPages throw once more than one page is laid out.
-            Break       = Xml.GetAttributeInt(Node, "改ページ");
+            // A missing or non-numeric break attribute keeps the default 1 (a break on every page).
+            Break       = Xml.GetAttributeInt(Node, "改ページ", Break);
 
             SheetsName  = Xml.GetAttributeString(Node,"シート名");
             // Selects the sheet named in the settings, so later Cell calls land on that sheet.
@@ -725,12 +724,14 @@ namespace Dorbebex.Tools
         /// <returns></returns>
         public static double ToValidDown(double value, int digits)
         {
-            // Works on the text form; digits count from the first non-zero one. Example: 12345
-            // with 2 digits gives 12000; -12345 gives -12000; 0.012345 gives 0.012.
+            // Works on the text form; digits count from the first non-zero one, and an exponent
+            // (1.2345E-05) is kept as it is. Example: 12345 with 2 digits gives 12000; -12345
+            // gives -12000; 0.012345 gives 0.012.
             char[] str  = value.ToString().ToCharArray();
             int count   = 0;
             for(int i=0; i<str.Length; i++)
             {
+                if(str[i] == 'E') break;
                 if(!char.IsDigit(str[i])) continue;
                 if(count > 0 || str[i] != '0') count++;
                 if(count > digits)
