@@ -71,6 +71,7 @@ namespace MelteNo.Tests
             Assert.Null(list.Find("0", "1", "1", "3"));
             Assert.Equal(2, list.GetCount(e基準.LCC研究委員会, e環境条件.都市部));
             Assert.Equal(30, list.GetMaxYear("0", "1"));
+            Assert.Equal(5, list.GetMaxYear("1", "0"));
 
             ExaminationList copy = list.Clone();
             copy[0].数量 = 9;

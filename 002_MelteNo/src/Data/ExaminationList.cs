@@ -77,7 +77,7 @@ namespace MelteNo.Data
             double Max = 0;
             for (int i = 0; i < this.Count; i++)
             {
-                Max = this[i].LC > Max ? this[i].LC : Max;
+                if (this[i].基準 == 基準 && this[i].環境 == 環境) Max = this[i].LC > Max ? this[i].LC : Max;
             }
             return Max;
         }
