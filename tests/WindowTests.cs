@@ -81,6 +81,7 @@ namespace MelteNo.Tests
                 tab.SaveAs(fileName);
                 tab.Open(fileName);
                 Assert.Equal("新規", tab.Lcc.比較表名称);
+                Assert.Equal(Application.ProductVersion, tab.Lcc.DocumentElement.GetAttribute("Version"));
                 Assert.Equal(10, tab.Lcc.Items.Single().構造仕様.Count);
                 Assert.False(tab.IsModified());
             }
@@ -176,9 +177,9 @@ namespace MelteNo.Tests
         }
 
         [Fact]
-        public void Excel出力_11ケースは図書表の2ページ目に6から10ケース目を書く()
+        public void Excel出力_12ケースは図書表の2ページ目に6から10ケース目を書く()
         {
-            using (MainForm form = new MainForm(TestData.SaveComparison(11)))
+            using (MainForm form = new MainForm(TestData.SaveComparison(12)))
             {
                 UserTab tab = Show(form);
                 string fileName = Path.GetTempFileName() + ".xlsx";
@@ -187,6 +188,7 @@ namespace MelteNo.Tests
                 using (XLWorkbook book = new XLWorkbook(fileName))
                 {
                     Assert.Equal("鋼橋6 6000 鋼橋10 10000", string.Join(" ", new[] { "C5", "C18", "K5", "K18" }.Select(c => book.Worksheet(2).Cell(c).GetString())));
+                    Assert.Equal("", book.Worksheet(2).Cell("M19").GetString() + book.Worksheet(3).Cell("Z19").GetString());
                 }
             }
         }

@@ -218,7 +218,7 @@ namespace MelteNo
                         xlsCreator.SheetNo = 0;
                     }
                     //単価書き込み
-                    for (int k = 1; k < all1book.Count; k++)
+                    for (int k = 1; k < all1book.Count && k <= MAX_CASE; k++)
                     {
                         //2ページに移るか否か
                         if (k - 1 == MAX_CASE - 5)
@@ -257,7 +257,8 @@ namespace MelteNo
                     xlsCreator.SheetNo = 2;
                     foreach (MelteNo.Data.Plan plan in lcc.Items)
                     {
-                        if (plan.出力)
+                        // Columns P to Y hold the ten cases that have case sheets.
+                        if (plan.出力 && i < MAX_CASE)
                         {
                             //記載行数
                             int j = 0;

@@ -56,10 +56,10 @@ namespace MelteNo.Data
 
         public void Save()
         {
-            // Clears the root, including its attributes, before fields are written back. The file
-            // therefore must have been loaded first.
-            this.SelectSingleNode(BASE_NODE_NAME).RemoveAll();
+            // Clears the root's child nodes, keeping its attributes (Version), before fields are
+            // written back. The file therefore must have been loaded first.
             XmlNode node = this.SelectSingleNode(BASE_NODE_NAME);
+            while (node.HasChildNodes) node.RemoveChild(node.FirstChild);
 
             node.AppendChild(CreateElement("比較表番号", this.比較表番号));
             node.AppendChild(CreateElement("比較表名称", this.比較表名称));
