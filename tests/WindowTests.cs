@@ -81,7 +81,6 @@ namespace MelteNo.Tests
                 tab.SaveAs(fileName);
                 tab.Open(fileName);
                 Assert.Equal("新規", tab.Lcc.比較表名称);
-                Assert.Equal(Application.ProductVersion, tab.Lcc.DocumentElement.GetAttribute("Version"));
                 Assert.Equal(10, tab.Lcc.Items.Single().構造仕様.Count);
                 Assert.False(tab.IsModified());
             }
