@@ -179,7 +179,7 @@ namespace MelteNo.Tests
                 book.SaveAs(fileName);
             }
 
-            EcxelObject excel = new EcxelObject();
+            ExcelObject excel = new ExcelObject();
             excel.Open(fileName);
             excel.SheetNo("Sheet3");
             excel.SheetNo("none");

@@ -7,7 +7,7 @@ namespace Dorbebex.Tools.Example
 {
     /// <summary>
     /// 使用例：Layout.xml の割付に従って見積一覧を複数ページの Excel ブックに書き、
-    /// 書いたブックを EcxelObject で開いて2ページ目の1件目を表示する。
+    /// 書いたブックを ExcelObject で開いて2ページ目の1件目を表示する。
     /// </summary>
     static class Program
     {
@@ -39,7 +39,7 @@ namespace Dorbebex.Tools.Example
             }
             xlsCreator.CloseBook(true);
 
-            EcxelObject excel = new EcxelObject();
+            ExcelObject excel = new ExcelObject();
             excel.Open(fileName);
             excel.SheetNo(support.SheetsName);
             Console.WriteLine(fileName);

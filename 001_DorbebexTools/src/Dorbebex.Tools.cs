@@ -856,13 +856,13 @@ namespace Dorbebex.Tools
         }
     }
     
-    public class EcxelObject
+    public class ExcelObject
     {
     	public Excel.Application App;
 		private Excel.Sheets	Sheets;
 		private Excel.Worksheet Worksheet;
 		
-    	public EcxelObject()
+    	public ExcelObject()
     	{
     		App = new Excel.ApplicationClass();
     	}

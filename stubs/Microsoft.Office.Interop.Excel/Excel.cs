@@ -1,5 +1,5 @@
 // スタブ：Excel のオートメーション（Microsoft.Office.Interop.Excel）の代わり。Excel 本体はここに無いので、
-// EcxelObject が呼ぶメンバーだけを持ち、ブックのファイルを ClosedXML で開いて保存する。
+// ExcelObject が呼ぶメンバーだけを持ち、ブックのファイルを ClosedXML で開いて保存する。
 using System.Collections.Generic;
 using ClosedXML.Excel;
 
