@@ -178,9 +178,9 @@ namespace MelteNo
                         xlsCreator.Cell(colName + Str(5 + j)).Str = plan.構造仕様[j].仕様;
                     }
                     //初期費用書き込むセルを作成
-                    string sイキシャ = System.Convert.ToString((char)(67 + i * 2));
+                    string s初期費用列 = System.Convert.ToString((char)(67 + i * 2));
                     //書き込む
-                    xlsCreator.Cell(sイキシャ + Str(18)).Value = plan.初期費用;
+                    xlsCreator.Cell(s初期費用列 + Str(18)).Value = plan.初期費用;
                     //ケース書き込み数を増やす
                     i++;
                     // i is reset to 0 at page two, so the loop stops once that page holds its

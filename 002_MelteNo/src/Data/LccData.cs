@@ -86,15 +86,15 @@ namespace MelteNo.Data
             this.fileName = fileName;
 
             this.Load(this.FileName);
-            XmlNode baceNode = this.SelectSingleNode(BASE_NODE_NAME);
+            XmlNode baseNode = this.SelectSingleNode(BASE_NODE_NAME);
 
-            比較表番号 = Dorbebex.Tools.Xml.GetValueString(baceNode, "比較表番号");
-            比較表名称 = Dorbebex.Tools.Xml.GetValueString(baceNode, "比較表名称");
+            比較表番号 = Dorbebex.Tools.Xml.GetValueString(baseNode, "比較表番号");
+            比較表名称 = Dorbebex.Tools.Xml.GetValueString(baseNode, "比較表名称");
             // Enum values are stored as integers and cast back without a range check.
-            基準 = (e基準)Dorbebex.Tools.Xml.GetValueInt(baceNode, "基準");
-            環境条件 = (e環境条件)Dorbebex.Tools.Xml.GetValueInt(baceNode, "環境条件");
+            基準 = (e基準)Dorbebex.Tools.Xml.GetValueInt(baseNode, "基準");
+            環境条件 = (e環境条件)Dorbebex.Tools.Xml.GetValueInt(baseNode, "環境条件");
 
-            XmlNodeList nodes = baceNode.SelectNodes("設計書");
+            XmlNodeList nodes = baseNode.SelectNodes("設計書");
             for (int i = 0; i < nodes.Count; i++)
             {
                 // Each plan keeps the given overlap list, which may be null, as it is when files
