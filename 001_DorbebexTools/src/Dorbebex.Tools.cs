@@ -74,10 +74,9 @@ namespace Dorbebex.Tools
         /// ヘルプメニュー
         public static void OnHelp(Control parent, HelpTopicID dwData)
         {
-            int nVal = (int)dwData;
             // The topic is passed as the enum's number, so the HelpTopicID values must match the
             // topic ids in the help file.
-            Help.ShowHelp(parent, "SUPER ESCON Plus.chm", HelpNavigator.TopicId, nVal.ToString().Trim());
+            Help.ShowHelp(parent, "SUPER ESCON Plus.chm", HelpNavigator.TopicId, ((int)dwData).ToString());
         }
     }
 
@@ -639,12 +638,12 @@ namespace Dorbebex.Tools
         {
             // A negative digits value rounds to tens, hundreds and so on. Example: digits -2 makes
             // _base 0.01, so 1250 becomes 1300.
-            double _base = Math.Pow(10, (double)digits);
+            double _base = Math.Pow(10, digits);
 
             // Rounds half away from zero in decimal, which keeps double artefacts out. Example:
             // 2.345 with digits 2 gives 234.5+0.5 floored to 235, so 2.35; -2.345 gives -2.35.
-            if (0 < value) return (double)(Math.Floor((decimal)(double)value * (decimal)(double)_base + (decimal).5) / (decimal)(double)_base);
-            return (double)(Math.Ceiling((decimal)(double)value * (decimal)(double)_base - (decimal).5) / (decimal)(double)_base);
+            if (0 < value) return (double)(Math.Floor((decimal)value * (decimal)_base + (decimal).5) / (decimal)_base);
+            return (double)(Math.Ceiling((decimal)value * (decimal)_base - (decimal).5) / (decimal)_base);
         }
 
         /// <summary>
@@ -655,11 +654,11 @@ namespace Dorbebex.Tools
         /// <returns></returns>
         public static double ToRoundUp(double value, int digits)
         {
-            double _base = Math.Pow(10, (double)digits);
+            double _base = Math.Pow(10, digits);
 
             // Rounds away from zero: positive values go up, negative values go down.
-            if (0 < value) return (double)(Math.Ceiling((decimal)(double)value * (decimal)(double)_base) / (decimal)(double)_base);
-            return (double)(Math.Floor((decimal)(double)value * (decimal)(double)_base) / (decimal)(double)_base);
+            if (0 < value) return (double)(Math.Ceiling((decimal)value * (decimal)_base) / (decimal)_base);
+            return (double)(Math.Floor((decimal)value * (decimal)_base) / (decimal)_base);
         }
 
         /// <summary>
@@ -670,11 +669,11 @@ namespace Dorbebex.Tools
         /// <returns></returns>
         public static double ToRoundDown(double value, int digits)
         {
-            double _base = Math.Pow(10, (double)digits);
+            double _base = Math.Pow(10, digits);
 
             // Rounds toward zero on both sides of zero.
-            if (0 < value) return (double)(Math.Floor((decimal)(double)value * (decimal)(double)_base) / (decimal)(double)_base);
-            return (double)(Math.Ceiling((decimal)(double)value * (decimal)(double)_base) / (decimal)(double)_base);
+            if (0 < value) return (double)(Math.Floor((decimal)value * (decimal)_base) / (decimal)_base);
+            return (double)(Math.Ceiling((decimal)value * (decimal)_base) / (decimal)_base);
         }
 
         /// <summary>
@@ -690,8 +689,7 @@ namespace Dorbebex.Tools
             // -1, so ceiling at tens gives 1240.
             int dig       = digits - 1 - (int)Math.Log10(Math.Abs(value));
             double _base  = Math.Pow(10, dig);
-            double ret    = Math.Ceiling(value * _base) / _base;
-            return ret;
+            return Math.Ceiling(value * _base) / _base;
         }
 
         /// <summary>
@@ -712,8 +710,7 @@ namespace Dorbebex.Tools
 
             dig           = digits - 1 - (int)Math.Log10(Math.Abs(tval));
             _base         = Math.Pow(10, dig);
-            double ret    = Math.Ceiling(tval * _base) / _base;
-            return ret;
+            return Math.Ceiling(tval * _base) / _base;
         }
 
         /// <summary>
@@ -765,10 +762,9 @@ namespace Dorbebex.Tools
     {
         public static int GetValueInt(RegistryKey rKey, string name)
         {
-            int ret = Convert.ToInt32(rKey.GetValue(name));
             // Throws when the value is missing or not convertible; the overload with a default
             // swallows that.
-            return ret;
+            return Convert.ToInt32(rKey.GetValue(name));
         }
         public static int GetValueInt(RegistryKey rKey, string name, int def)
         {
@@ -777,7 +773,7 @@ namespace Dorbebex.Tools
             {
                 // GetValueKind throws for a missing name, which sends control to the default
                 // before any conversion.
-                RegistryValueKind kind = rKey.GetValueKind(name);
+                rKey.GetValueKind(name);
                 ret = Convert.ToInt32(rKey.GetValue(name));
             }
             catch(Exception)
@@ -788,15 +784,14 @@ namespace Dorbebex.Tools
 
         public static double GetValueDouble(RegistryKey rKey, string name)
         {
-            double ret = Convert.ToDouble(rKey.GetValue(name));
-            return ret;
+            return Convert.ToDouble(rKey.GetValue(name));
         }
         public static double GetValueDouble(RegistryKey rKey, string name, double def)
         {
             double ret = def;
             try
             {
-                RegistryValueKind kind = rKey.GetValueKind(name);
+                rKey.GetValueKind(name);
                 ret = Convert.ToDouble(rKey.GetValue(name));
         	}
         	catch(Exception)
