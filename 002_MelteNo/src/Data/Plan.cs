@@ -57,8 +57,8 @@ namespace MelteNo.Data
 		{
             this.OverlapList = overlapList;
 
-            this.設計書番号 = Dorbebex.Tools.Xml.GetValueString(node, "設計書番号"); ;
-            this.名称 = Dorbebex.Tools.Xml.GetValueString(node, "名称"); ;
+            this.設計書番号 = Dorbebex.Tools.Xml.GetValueString(node, "設計書番号");
+            this.名称 = Dorbebex.Tools.Xml.GetValueString(node, "名称");
             this.初期費用 = Dorbebex.Tools.Xml.GetValueDouble(node, "初期費用");
             this.出力 = Dorbebex.Tools.Xml.GetValueBool(node, "出力");
 
@@ -122,8 +122,7 @@ namespace MelteNo.Data
         /// </summary>
         public double Calc(string 基準, string 環境, string 分類, double year)
         {
-            double cost = 検討項目.Calc(基準, 環境, 分類, year, OverlapList);
-            return cost;
+            return 検討項目.Calc(基準, 環境, 分類, year, OverlapList);
         }
 
         public XmlNode CreateXMLNode(LccData ld)
