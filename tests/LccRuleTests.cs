@@ -5,7 +5,7 @@ using Xunit;
 namespace MelteNo.Tests
 {
     /// <summary>
-    /// LCC の計算と、コードで比較表を組み立てる仕事、会社DBのマスタ
+    /// LCC の計算、コードでの比較表の組み立て、会社DBのマスタ
     /// </summary>
     public class LccRuleTests
     {

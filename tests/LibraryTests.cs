@@ -11,7 +11,7 @@ using Xunit;
 namespace MelteNo.Tests
 {
     /// <summary>
-    /// ライブラリ Dorbebex.Tools の仕事
+    /// ライブラリ Dorbebex.Tools
     /// </summary>
     public class LibraryTests
     {

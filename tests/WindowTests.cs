@@ -10,7 +10,7 @@ using Xunit;
 namespace MelteNo.Tests
 {
     /// <summary>
-    /// 起動とメインウィンドウの仕事（開く・新規作成・保存・変更の確認・Excel出力）
+    /// 起動とメインウィンドウ（開く・新規作成・保存・変更の確認・Excel出力）
     /// </summary>
     public class WindowTests
     {
